@@ -38,6 +38,15 @@ namespace SMS_Utility
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle6 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle7 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle8 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.TreeNode treeNode1 = new System.Windows.Forms.TreeNode("System");
+            System.Windows.Forms.TreeNode treeNode2 = new System.Windows.Forms.TreeNode("COM1");
+            System.Windows.Forms.TreeNode treeNode3 = new System.Windows.Forms.TreeNode("COM2");
+            System.Windows.Forms.TreeNode treeNode4 = new System.Windows.Forms.TreeNode("ComInfo", new System.Windows.Forms.TreeNode[] {
+            treeNode2,
+            treeNode3});
+            System.Windows.Forms.TreeNode treeNode5 = new System.Windows.Forms.TreeNode("Project", new System.Windows.Forms.TreeNode[] {
+            treeNode1,
+            treeNode4});
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.lblCOMNum = new System.Windows.Forms.ToolStripStatusLabel();
             this.lblBaudrate = new System.Windows.Forms.ToolStripStatusLabel();
@@ -361,8 +370,18 @@ namespace SMS_Utility
             this.tvwSysPars.BackColor = System.Drawing.SystemColors.Window;
             resources.ApplyResources(this.tvwSysPars, "tvwSysPars");
             this.tvwSysPars.Name = "tvwSysPars";
+            treeNode1.Name = "System";
+            treeNode1.Text = "System";
+            treeNode2.Name = "COM1";
+            treeNode2.Text = "COM1";
+            treeNode3.Name = "COM2";
+            treeNode3.Text = "COM2";
+            treeNode4.Name = "ComInfo";
+            treeNode4.Text = "ComInfo";
+            treeNode5.Name = "Project";
+            treeNode5.Text = "Project";
             this.tvwSysPars.Nodes.AddRange(new System.Windows.Forms.TreeNode[] {
-            ((System.Windows.Forms.TreeNode)(resources.GetObject("tvwSysPars.Nodes")))});
+            treeNode5});
             this.tvwSysPars.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tvwSysPars_AfterSelect);
             this.tvwSysPars.MouseDown += new System.Windows.Forms.MouseEventHandler(this.tvwSysPars_MouseDown);
             this.tvwSysPars.MouseLeave += new System.EventHandler(this.tvwSysPars_MouseLeave);

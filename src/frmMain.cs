@@ -346,7 +346,7 @@ namespace SMS_Utility
         }
 
         //Set DO
-        private bool Mdev_WritetoDO(ushort bAddr, string strState)
+        internal bool Mdev_WritetoDO(ushort bAddr, string strState)
         {
             clsMData data = new clsMData();
             data.maddr = GetMdevAddress();                   //Address
