@@ -455,7 +455,6 @@ namespace SMS_Utility
             this.Value.FillWeight = 150.2842F;
             resources.ApplyResources(this.Value, "Value");
             this.Value.Name = "Value";
-            this.Value.ReadOnly = true;
             this.Value.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // Discription

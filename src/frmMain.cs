@@ -646,7 +646,7 @@ namespace SMS_Utility
                 dgcobParts = new DataGridViewComboBoxCell();                                                //放置combobox視窗元件
                 strItem = new System.Collections.Generic.List<string>();
                 string strValue = ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, (int)clsPartsInfo.GridTableInedx.ACTUALVALUE, RowIndex);  //"Parameters" 當下選取的status item
-                dgvParsTable[ColumnIndex, RowIndex] = dgcobParts;
+                ReplaceCell(ColumnIndex, RowIndex, dgcobParts);
                 // The BYTESIZE entry chooses the list: "pty" for parity, "bdr" for baud rate,
                 // "enb" for enable or disable.
                 if (ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, (int)clsPartsInfo.GridTableInedx.BYTESIZE, RowIndex) == "pty")  //COMPortParity
@@ -678,6 +678,23 @@ namespace SMS_Utility
             }
         }
         
+        /// <summary>
+        /// Puts cell in place of the grid cell at (ColumnIndex, RowIndex). Mono's cell indexer
+        /// inserts the new cell in front of the old one and keeps the old one as the current
+        /// cell, so there the old one is removed and the new one made current.
+        /// </summary>
+        private void ReplaceCell(int ColumnIndex, int RowIndex, DataGridViewCell cell)
+        {
+            DataGridViewCellCollection cells = dgvParsTable.Rows[RowIndex].Cells;
+            bool bCurrent = (dgvParsTable.CurrentCell == cells[ColumnIndex]);
+            cells[ColumnIndex] = cell;
+            if (cells.Count > dgvParsTable.ColumnCount)
+            {
+                cells.RemoveAt(ColumnIndex + 1);
+                if (bCurrent) { typeof(DataGridView).GetField("currentCell", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dgvParsTable, cell); }
+            }
+        }
+
         private void EndCellEdit(int ColumnIndex, int RowIndex)
         {
             if (tvwSysPars.SelectedNode == null || ColumnIndex != 1) { return; }
@@ -745,7 +762,7 @@ namespace SMS_Utility
             {
                 // The combo cell is swapped back to a text cell. Its value is then replaced by
                 // strValue below.
-                dgvParsTable[ColumnIndex, RowIndex] = new DataGridViewTextBoxCell();
+                ReplaceCell(ColumnIndex, RowIndex, new DataGridViewTextBoxCell());
                 dgvParsTable[ColumnIndex, RowIndex].Value = dgcobParts.Value;
             }
             else if (sProperty == "txt")    //Text
