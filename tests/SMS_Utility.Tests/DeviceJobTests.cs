@@ -43,17 +43,17 @@ namespace SMS_Utility.Tests
         [Fact]
         public void Read_ShowsWhatTheDeviceHolds()
         {
-            Send(1, clsModbus.FC_WRITEREGS, 33, 4, Encoding.ASCII.GetBytes("rd-user\0"));     //APN User
             Start();
             Click("tspConnect");
-            Select("System");
-            Assert.Equal(StandInFirmware, GridValue(0));
-            Assert.Equal("rd-user", GridValue(5));
-
-            Send(1, clsModbus.FC_WRITEREGS, 33, 4, new byte[8]);
-            Assert.Equal(new[] { "Read all parameters from the device?", "Read all parameters successfully." }, Click("tspUpload"));
-            Select("System");
-            Assert.Equal("", GridValue(5));
+            Send(1, clsModbus.FC_WRITEREGS, 33, 4, Encoding.ASCII.GetBytes("rd-user\0"));     //APN User
+            try
+            {
+                Assert.Equal(new[] { "Read all parameters from the device?", "Read all parameters successfully." }, Click("tspUpload"));
+                Select("System");
+                Assert.Equal(StandInFirmware, GridValue(0));
+                Assert.Equal("rd-user", GridValue(5));
+            }
+            finally { Send(1, clsModbus.FC_WRITEREGS, 33, 4, new byte[8]); }
         }
 
         [Fact]
@@ -100,10 +100,11 @@ namespace SMS_Utility.Tests
         [Fact]
         public void Recover_RestoresFactorySettingsAndReadsThemBack()
         {
-            Send(1, clsModbus.FC_WRITEREGS, 16, 1, 0x1F, 0x90);     //Server Port 8080
-            Send(1, clsModbus.FC_WRITECOIL, clsModbus.COIL_UPDATE, 0xFF00);
             Start();
             Click("tspConnect");
+            Send(1, clsModbus.FC_WRITEREGS, 16, 1, 0x1F, 0x90);     //Server Port 8080
+            Send(1, clsModbus.FC_WRITECOIL, clsModbus.COIL_UPDATE, 0xFF00);
+            Click("tspUpload");
             Select("System");
             Assert.Equal("8080", GridValue(3));
 

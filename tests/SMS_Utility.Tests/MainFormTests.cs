@@ -63,7 +63,11 @@ namespace SMS_Utility.Tests
         public void Project_SavedAndOpenedAgain()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prj");
-            Func<Form, bool> accept = delegate(Form f) { f.DialogResult = DialogResult.OK; return false; };
+            Func<Form, bool> accept = delegate(Form f)     //the file dialog's Open or Save button
+            {
+                f.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                return false;
+            };
             try
             {
                 Start();

@@ -44,7 +44,7 @@ namespace SMS_Utility.Tests
 
         protected static T Get<T>(object o, string name)
         {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
         }
 
         /// <summary>
