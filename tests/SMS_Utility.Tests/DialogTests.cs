@@ -48,7 +48,7 @@ namespace SMS_Utility.Tests
                 Get<TextBox>(f, "txtPIN").Text = codes[next, 0];
                 Get<TextBox>(f, "txtPUK").Text = codes[next, 1];
                 next++;
-                Get<Button>(f, "btnOK").PerformClick();
+                f.BeginInvoke(new Action(Get<Button>(f, "btnOK").PerformClick));      //after this tick, so its message box gets answered
                 return false;
             });
         }
