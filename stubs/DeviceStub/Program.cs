@@ -26,6 +26,8 @@ static class DeviceStub
     static bool[] coils = new bool[IOCount];
     static bool[] inputs = new bool[IOCount];
     static Stopwatch sinceReset = Stopwatch.StartNew();
+    // The address it answers at: register 130 as written with 0x10, or as loaded at start and reset.
+    static int address;
 
     static void Main(string[] args)
     {
@@ -44,10 +46,11 @@ static class DeviceStub
         }
         Factory();
         Array.Copy(regs, flash, SettingsCount);
+        address = regs[RegMAddr];
 
         SerialPort port = new SerialPort(args[0], 115200, Parity.None, 8, StopBits.One);
         port.Open();
-        Console.WriteLine("device stand-in: type {0} at address {1} on {2}", regs[RegType], regs[RegMAddr], args[0]);
+        Console.WriteLine("device stand-in: type {0} at address {1} on {2}", regs[RegType], address, args[0]);
         byte[] buf = new byte[512];
         while (true)
         {
@@ -63,6 +66,7 @@ static class DeviceStub
             if (reset)
             {
                 Array.Copy(flash, regs, SettingsCount);
+                address = regs[RegMAddr];
                 Array.Clear(coils, 0, IOCount);
                 sinceReset.Restart();
                 Console.WriteLine("restarted: settings loaded from flash, network state 1 again");
@@ -109,7 +113,7 @@ static class DeviceStub
         reset = false;
         if (n < 8 || Crc(frame, n - 2) != (frame[n - 2] | (frame[n - 1] << 8))) { Console.WriteLine("bad frame ignored"); return null; }
         byte addr = frame[0], fc = frame[1];
-        if (addr != regs[RegMAddr] && !(addr == 0 && fc == 0x41)) { return null; }
+        if (addr != address && !(addr == 0 && fc == 0x41)) { return null; }
         Console.WriteLine("<- " + BitConverter.ToString(frame, 0, n));
         int start = (frame[2] << 8) | frame[3], count = (frame[4] << 8) | frame[5];
         List<byte> r = new List<byte> { addr, fc };
@@ -133,6 +137,7 @@ static class DeviceStub
             case 0x10:
                 if (!(start + count <= SettingsCount || (start >= SimCodeStart && start + count <= RegisterCount))) { return Error(addr, fc, 2); }
                 for (int i = 0; i < count; i++) { regs[start + i] = (ushort)((frame[7 + 2 * i] << 8) | frame[8 + 2 * i]); }
+                if (start <= RegMAddr && RegMAddr < start + count) { address = regs[RegMAddr]; }
                 r.AddRange(new byte[] { frame[2], frame[3], frame[4], frame[5] });
                 break;
             case 0x05:

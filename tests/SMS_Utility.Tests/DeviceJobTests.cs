@@ -101,16 +101,18 @@ namespace SMS_Utility.Tests
         public void Recover_RestoresFactorySettingsAndReadsThemBack()
         {
             Start();
+            frmMain.COMPort.Open();
+            Send(1, clsModbus.FC_WRITEREGS, 16, 1, 0x1F, 0x90);                    //Server Port 8080
+            Send(1, clsModbus.FC_WRITEREGS, clsModbus.REG_MADDR, 1, 0, 7);         //the device now answers at 7
+            Send(7, clsModbus.FC_WRITECOIL, clsModbus.COIL_UPDATE, 0xFF00);
             Click("tspConnect");
-            Send(1, clsModbus.FC_WRITEREGS, 16, 1, 0x1F, 0x90);     //Server Port 8080
-            Send(1, clsModbus.FC_WRITECOIL, clsModbus.COIL_UPDATE, 0xFF00);
-            Click("tspUpload");
             Select("System");
             Assert.Equal("8080", GridValue(3));
 
             Assert.Equal(new[] { "Recover the device's default parameters?", "Default parameters recovered." }, Click("tsmDefaultParts").GetRange(0, 2));
+            Assert.Equal("1", Get<ToolStripStatusLabel>(Main, "tsplblMdevAddr").Text);
             Select("System");
-            Assert.Equal("502", GridValue(3));
+            Assert.Equal(new[] { "502", "1" }, new[] { GridValue(3), GridValue(1) });
             Assert.Equal(502 & 0xFF, Send(1, clsModbus.FC_READREGS, 16, 1).bdata[1]);
         }
 
