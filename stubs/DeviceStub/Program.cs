@@ -28,6 +28,7 @@ static class DeviceStub
     static Stopwatch sinceReset = Stopwatch.StartNew();
     // The address it answers at: register 130 as written with 0x10, or as loaded at start and reset.
     static int address;
+    static int shownState;
 
     static void Main(string[] args)
     {
@@ -104,7 +105,8 @@ static class DeviceStub
     {
         if (reg != RegNetState) { return regs[reg]; }
         int state = Math.Min(NetStateConnected, 1 + (int)(sinceReset.Elapsed.TotalSeconds / NetStateStepSeconds));
-        Console.WriteLine("network state {0}", state);
+        if (state != shownState) { Console.WriteLine("network state {0}", state); }
+        shownState = state;
         return (ushort)state;
     }
 
