@@ -80,10 +80,10 @@ namespace SMS_Utility.Tests
             }
             finally
             {
-                clsModbus device = new clsModbus(5);
+                clsModbus device = new clsModbus(5);       //factory settings, address 1 after the reset
                 device.Mdev_RecoverDefault();
-                device.Update_MAddr(1);
                 device.Mdev_SavePartstoFlash();
+                device.Mdev_ResetDevice();
             }
         }
 
