@@ -3,6 +3,7 @@
 # the device stand-in (DeviceStub) on one end, and runs a command (by default SMS_Utility) in a
 # private mount namespace where the other end is bound over /dev/ttyS0, the one port the program
 # lists. ptyioctl.so, preloaded, lets Mono's SerialPort open a pty. Needs root, mono, socat, gcc.
+# DEVICE_STUB names the stand-in for commands (tests) that start a second one.
 # Usage: stubs/run-with-device.sh [command ...]; DEVICE_ARGS passes options to the stand-in,
 # e.g. DEVICE_ARGS="--firmware V2.05 --csq 21 --di 1010".
 set -eu
@@ -20,7 +21,7 @@ device_pid=
 trap 'kill $device_pid $socat_pid 2>/dev/null; rm -rf "$dir"' EXIT
 trap 'exit 130' INT TERM
 while [ ! -e "$dir/app" ] || [ ! -e "$dir/dev" ]; do sleep 0.1; done
-export LD_PRELOAD="$dir/ptyioctl.so"
+export LD_PRELOAD="$dir/ptyioctl.so" DEVICE_STUB="$device"
 mono "$device" "$dir/dev" ${DEVICE_ARGS:-} &
 device_pid=$!
 [ $# -gt 0 ] || set -- mono "$app"

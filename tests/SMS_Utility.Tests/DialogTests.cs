@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -92,6 +93,37 @@ namespace SMS_Utility.Tests
                 return step == 4;
             });
             Assert.Equal(4, step);
+        }
+    }
+
+    public class UnknownSignalTests : UiTest
+    {
+        [Fact]
+        public void SignalQuality_99_ShowsUnknown()
+        {
+            using (RawLine line = new RawLine())
+            {
+                line.Device.Close();
+                Process device = Process.Start("mono", Environment.GetEnvironmentVariable("DEVICE_STUB") + " " + line.DevEnd + " --csq 99");
+                try
+                {
+                    Start();
+                    frmMain.COMPort.PortName = line.AppEnd;
+                    frmMain.COMPort.Open();
+                    WaitFor(() => Send(0, clsModbus.FC_READDEVICE, clsModbus.REG_MADDR, 1).errcode == 0);     //the second stand-in is up
+                    Click("tspConnect");
+                    string shown = "";
+                    int bar = -1;
+                    Click("signalQualityToolStripMenuItem", delegate(Form f)
+                    {
+                        shown = Get<Label>(f, "lblCSQValue").Text;
+                        bar = Get<ProgressBar>(f, "pbCSQ").Value;
+                        return shown != "";
+                    });
+                    Assert.Equal(new object[] { "Unknown", 0 }, new object[] { shown, bar });
+                }
+                finally { device.Kill(); }
+            }
         }
     }
 }

@@ -13,7 +13,7 @@ namespace SMS_Utility.Tests
     /// <summary>A pty pair where the test itself plays the device, byte by byte.</summary>
     public class RawLine : IDisposable
     {
-        public readonly string AppEnd;
+        public readonly string AppEnd, DevEnd;
         public readonly SerialPort Device;
         readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         readonly Process socat;
@@ -22,9 +22,10 @@ namespace SMS_Utility.Tests
         {
             Directory.CreateDirectory(dir);
             AppEnd = Path.Combine(dir, "app");
-            socat = Process.Start("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}/dev", AppEnd, dir));
-            while (!File.Exists(AppEnd) || !File.Exists(dir + "/dev")) { Thread.Sleep(50); }
-            Device = new SerialPort(dir + "/dev", 115200);
+            DevEnd = Path.Combine(dir, "dev");
+            socat = Process.Start("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}", AppEnd, DevEnd));
+            while (!File.Exists(AppEnd) || !File.Exists(DevEnd)) { Thread.Sleep(50); }
+            Device = new SerialPort(DevEnd, 115200);
             Device.ReadTimeout = 2000;
             Device.Open();
         }

@@ -51,13 +51,14 @@ namespace SMS_Utility.Tests
         /// Runs action while a timer answers the modal forms it opens: each message box with OK
         /// (the texts are returned in order), any other dialog through onDialog, which is called
         /// on every tick and returns true to close it. A dialog still open after 60 s fails the test.
+        /// Mono does not tick a timer again while its Tick runs, so what onDialog does that opens a
+        /// message box must be posted with BeginInvoke.
         /// </summary>
         protected static List<string> Answering(Action action, Func<Form, bool> onDialog = null)
         {
             List<string> texts = new List<string>();
             Exception failure = null;
             Form answered = null;
-            bool inDialog = false;
             Stopwatch clock = Stopwatch.StartNew();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
@@ -70,15 +71,13 @@ namespace SMS_Utility.Tests
                     if (f != answered) { answered = f; texts.Add((string)text.GetValue(f)); f.DialogResult = DialogResult.OK; }
                     return;
                 }
-                if (!f.Modal || inDialog) { return; }
-                inDialog = true;
+                if (!f.Modal) { return; }
                 try
                 {
                     if (clock.Elapsed.TotalSeconds > 60) { throw new TimeoutException(f.Text + " still open"); }
                     if (onDialog == null || onDialog(f)) { f.Close(); }
                 }
                 catch (Exception ex) { failure = failure ?? ex; f.Close(); }
-                finally { inDialog = false; }
             };
             timer.Start();
             try { action(); }
