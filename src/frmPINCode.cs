@@ -8,7 +8,7 @@ namespace SMS_Utility
     public partial class frmPINCode : Form
     {
         private clsModbus ModbusCmd = new clsModbus(frmMain.Current_Modbus_Address);
-        private const int CodeLen = 8;          //bytes of one code on the device (4 registers)
+        private const int CodeLen = 2 * (clsModbus.REG_PUK - clsModbus.REG_PIN);     //bytes of one code on the device
 
         public frmPINCode(frmMain Mf)
         {
