@@ -34,7 +34,7 @@ namespace SMS_Utility
         int dgchkCount = 0;
         DataGridViewCheckBoxCell dgchkParts = new DataGridViewCheckBoxCell();   //放置checkbox視窗元件
         /// <summary>
-        /// -1 means no grid cell has been entered yet.
+        /// -1 means no cell of the grid shown now has been entered.
         /// </summary>
         int dgvTableColumnIndex = -1, dTableRowIndex = -1;
         DataGridViewComboBoxCell dgcobParts = new DataGridViewComboBoxCell();   //放置combobox視窗元件
@@ -208,7 +208,7 @@ namespace SMS_Utility
             string strMsg;
             bool bExcute = true;
             // Commits a value still being edited in the grid into ParsInfo before it is converted
-            // and sent. The indexes stay -1 until a cell has been entered.
+            // and sent. The indexes are -1 until a cell of the grid shown now has been entered.
             if (dgvTableColumnIndex >= 0 && dTableRowIndex >= 0)
             {
                 EndCellEdit(dgvTableColumnIndex, dTableRowIndex);
@@ -470,6 +470,7 @@ namespace SMS_Utility
             if (this.preSelectNode != null) { preSelectNode.BackColor = Color.White; preSelectNode.ForeColor = Color.Black; }
             dgvParsTable.AllowUserToAddRows = true;
             dgvParsTable.Rows.Clear();
+            dgvTableColumnIndex = dTableRowIndex = -1;
             // Only the System node and children of ComInfo fill the grid. Any other node leaves
             // the grid empty and leaves SelectedNode_Type and SelectedNode_Index unchanged.
             if (tvwSysPars.SelectedNode.Level == (int)clsTREEINDEX.SYSTEM && tvwSysPars.SelectedNode.Name == "System") { iShowRow = clsPartsInfo.iSystemLen; SelectedNode_Type = clsPartsInfo.TreeName_SYSTEM; SelectedNode_Index = 0;}
@@ -847,6 +848,7 @@ namespace SMS_Utility
             if (CurrentPrjFStream != null)
             {
                 CurrentPrjFStream.Close();
+                CurrentPrjFStream = null;
             }
             sfdSavePrj.CheckFileExists = false;
             sfdSavePrj.Filter = "Paramater file(*.prj)|*.prj";
@@ -884,6 +886,7 @@ namespace SMS_Utility
             if (CurrentPrjFStream != null)
             {
                 CurrentPrjFStream.Close();
+                CurrentPrjFStream = null;
             }
             ofdOpenPrj.CheckFileExists = true;
             ofdOpenPrj.Filter = "Paramater file(*.prj)|*.prj";
@@ -924,8 +927,8 @@ namespace SMS_Utility
                 sfdSavePrj.CheckFileExists = false;
                 sfdSavePrj.Filter = "Paramater file(*.prj)|*.prj";
                 sfdSavePrj.InitialDirectory = Path.GetDirectoryName(Application.ExecutablePath);
-                sfdSavePrj.ShowDialog();
-                CurrentPrjFStream = File.Open(sfdSavePrj.FileName, FileMode.CreateNew);
+                if (sfdSavePrj.ShowDialog() != DialogResult.OK) { return; }
+                CurrentPrjFStream = File.Open(sfdSavePrj.FileName, FileMode.Create);
 
                 CurrentPrjName = sfdSavePrj.FileName.Substring(sfdSavePrj.FileName.LastIndexOf("\\") + 1);
                 tvwSysPars.Nodes[0].Text = "Project(" + CurrentPrjName + ")";
@@ -950,6 +953,7 @@ namespace SMS_Utility
             if (CurrentPrjFStream != null)
             {
                 CurrentPrjFStream.Close();
+                CurrentPrjFStream = null;
             }
             ofdOpenPrj.CheckFileExists = false;
             ofdOpenPrj.Filter = "Paramater file(*.prj)|*.prj";
@@ -1070,7 +1074,7 @@ namespace SMS_Utility
             System.Threading.Thread.Sleep(100);
             bSuccess &= MdevCmd.Mdev_SavePartstoFlash();
             System.Threading.Thread.Sleep(1500);
-            bSuccess = MdevCmd.Mdev_ResetDevice();
+            bSuccess &= MdevCmd.Mdev_ResetDevice();
             if (bSuccess)
             {
                 // If the address cannot be read after the reset, 1 is shown and used.

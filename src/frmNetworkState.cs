@@ -90,7 +90,7 @@ namespace SMS_Utility
 
         private void NetConfigShow()
         {
-            this.PICTUREINIT.Show();
+            this.PictureAllShow();
             SettingConfigTextColor();
             if (PictureShow == true)
             {
@@ -112,7 +112,7 @@ namespace SMS_Utility
 
         private void NetConnectingShow()
         {
-            this.PICTURECONFIG.Show();
+            this.PictureAllShow();
             SettingConnectingTextColor();
             if (PictureShow == true)
             {
@@ -197,7 +197,7 @@ namespace SMS_Utility
                 PICTURECONFIG.Show();
                 PICTURECONNECTING.Show();
                 ModbusCmd.ShowDebugMsg("CLOSE");
-
+                return;
             }
             else
             {

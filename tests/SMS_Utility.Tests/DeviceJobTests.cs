@@ -64,6 +64,7 @@ namespace SMS_Utility.Tests
             Select("System");
             Edit(1, "5");
             Edit(4, "wr.apn");
+            Select("Project");      //the grid is emptied; Write must not reuse the edited cell's indexes
             try
             {
                 Assert.Equal(new[] { "Write all parameters to the device?", "Save all parameters successfully!! The RMV-514 will automatically reboot." }, Click("tspDownload"));
@@ -72,6 +73,7 @@ namespace SMS_Utility.Tests
                 clsMData apn = Send(5, clsModbus.FC_READREGS, 17, 4);
                 Assert.Equal("wr.apn\0\0", Encoding.ASCII.GetString(apn.bdata, 0, 8));   //saved to flash before the reset
 
+                Select("System");
                 Edit(4, "changed");
                 Click("tspUpload");
                 Select("System");

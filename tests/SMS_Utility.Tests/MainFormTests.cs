@@ -63,9 +63,9 @@ namespace SMS_Utility.Tests
         public void Project_SavedAndOpenedAgain()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prj");
-            Func<Form, bool> accept = delegate(Form f)     //the file dialog's Open or Save button
+            Func<Form, bool> accept = delegate(Form f)     //the file dialog's Open or Save button, after this tick, so that an overwrite question gets answered
             {
-                f.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                f.BeginInvoke(new Action(f.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick));
                 return false;
             };
             try
@@ -90,7 +90,14 @@ namespace SMS_Utility.Tests
                 Assert.Equal("my.apn", GridValue(4));
                 Select("COM2");
                 Assert.Equal("2", GridValue(3));
+
+                Click("prjNew", f => true);                 //New, its dialog cancelled: the project is closed
+                Assert.Empty(Click("prjSave", f => true));   //Save asks for a file; cancelled, nothing happens
+                Edit(3, "1");
+                Get<SaveFileDialog>(Main, "sfdSavePrj").FileName = path;
+                Assert.Equal("The project was saved.", Click("prjSave", accept).Last());     //overwriting the file, as the dialog confirmed
                 Click("tspExit");
+                Assert.Equal(1, File.ReadAllBytes(path)[2 * (110 + 3) + 1]);       //COM2 Stop Bits, register 113
             }
             finally { File.Delete(path); }
         }
