@@ -334,8 +334,8 @@ namespace SMS_Utility
         {
             clsMData data = new clsMData();
             data.maddr = 0x00;
-            data.fcode = 0x41;
-            data.staddr = 0x0082;
+            data.fcode = clsModbus.FC_READDEVICE;
+            data.staddr = clsModbus.REG_MADDR;
             data.adrrlen = 1;
             MdevCmd.SendCmd(ref data);
             // The out value is assigned before the error code is checked. A caller that passes
@@ -350,7 +350,7 @@ namespace SMS_Utility
         {
             clsMData data = new clsMData();
             data.maddr = GetMdevAddress();                   //Address
-            data.fcode = 5;
+            data.fcode = clsModbus.FC_WRITECOIL;
             data.staddr = bAddr;
             data.adrrlen = 1;
             // Modbus function 5 writes a single coil. 0xFF00 turns it on and 0x0000 turns it off,
@@ -372,7 +372,7 @@ namespace SMS_Utility
             bool bExcute = true;
 
             data.maddr = GetMdevAddress(); //Address
-            data.fcode = 16; //Function code
+            data.fcode = clsModbus.FC_WRITEREGS; //Function code
 
             while (iAddrRWlen > 0)
             {
@@ -406,7 +406,7 @@ namespace SMS_Utility
             }
             // Sent after every block is written. Its result alone decides the return value, since
             // a failed block has already returned false.
-            bExcute = Mdev_WritetoDO(209, "ON");       //更新
+            bExcute = Mdev_WritetoDO(clsModbus.COIL_UPDATE, "ON");       //更新
             System.Threading.Thread.Sleep(1000);
             return bExcute;
         }
@@ -419,7 +419,7 @@ namespace SMS_Utility
             int RwCount = 0;
 
             data.maddr = GetMdevAddress();
-            data.fcode = 3;
+            data.fcode = clsModbus.FC_READREGS;
             while (iAddrRWlen > 0)
             {
                 // 200 registers in steps of 100 give two function 3 reads, at registers 0 and 100.
@@ -451,10 +451,10 @@ namespace SMS_Utility
 
         public byte GetPrjPartsMAddr()
         {
-            // The project's Modbus address is column 1 of System row 1, parsed as UInt16 and cut
-            // to a byte. For example, "300" becomes 44 (300 - 256). Text that is not a number from
-            // 0 to 65535 throws here.
-            return (byte)System.Convert.ToUInt16(ParsInfo.GetGridData(clsPartsInfo.TreeName_SYSTEM, 0, 1, 1));
+            // The project's Modbus address is the ACTUALVALUE of System row 1, parsed as UInt16 and
+            // cut to a byte. For example, "300" becomes 44 (300 - 256). Text that is not a number
+            // from 0 to 65535 throws here.
+            return (byte)System.Convert.ToUInt16(ParsInfo.GetGridData(clsPartsInfo.TreeName_SYSTEM, 0, (int)clsPartsInfo.GridTableInedx.ACTUALVALUE, 1));
         }
 
         private void tvwSysPars_MouseLeave(object sender, System.EventArgs e)
@@ -478,12 +478,12 @@ namespace SMS_Utility
             dgchkCount = 0;
             for(int i = 0;i < iShowRow;i++)
             {
-                // A row whose column 8 is "0" ends the list. No later rows are shown even if they
-                // have data.
-                if (ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, 8, i) == "0") { break; }
+                // A row whose BYTESIZE entry is "0" ends the list. No later rows are shown even if
+                // they have data.
+                if (ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, (int)clsPartsInfo.GridTableInedx.BYTESIZE, i) == "0") { break; }
                 dgvParsTable.Rows.Add();
-                // Column 3 "0" makes the value read-only and greys out the name cell.
-                if (ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, 3, i) == "0") 
+                // ENABLED "0" makes the value read-only and greys out the name cell.
+                if (ParsInfo.GetGridData(SelectedNode_Type, SelectedNode_Index, (int)clsPartsInfo.GridTableInedx.ENABLED, i) == "0") 
                 { 
                     dgvParsTable[1, i].ReadOnly = true; 
                     dgvParsTable[0, i].Style.BackColor = Color.Gainsboro; 
