@@ -381,7 +381,7 @@ namespace SMS_Utility
                 // 100-149 from bytes 200-299 (100 bytes). The loop ends when the remaining count
                 // reaches -50.
                 data.staddr = (ushort)(Step * RwCount);
-                data.adrrlen = (ushort)((iAddrRWlen >= Step) ? (int)Step : iAddrRWlen);  //0x10的地址在Hi-lo區的Address
+                data.adrrlen = (ushort)((iAddrRWlen >= Step) ? Step : iAddrRWlen);  //0x10的地址在Hi-lo區的Address
                 data.bcount = (ushort)(data.adrrlen * 2);   //0x10-->Number of Bytes
 
                 System.Array.Copy(clsPartsInfo.bSystem, data.staddr * 2, data.bdata, 0, data.bcount);  //來源/目的/長度
@@ -426,7 +426,7 @@ namespace SMS_Utility
                 // Each reply lands at byte offset staddr * 2 (0, then 200) in bSystem. The copy
                 // length is whatever data.bcount holds after SendCmd.
                 data.staddr = (ushort)(Step * RwCount);
-                data.adrrlen = (ushort)((iAddrRWlen >= Step) ? (int)Step : iAddrRWlen);
+                data.adrrlen = (ushort)((iAddrRWlen >= Step) ? Step : iAddrRWlen);
                 MdevCmd.SendCmd(ref data);
                 if (data.errcode != 0) { return false; }
                 System.Array.Copy(data.bdata, 0, clsPartsInfo.bSystem, data.staddr * 2, data.bcount);
@@ -503,7 +503,7 @@ namespace SMS_Utility
                         dgchkParts = new DataGridViewCheckBoxCell();                                                //放置checkbox視窗元件
                         // A "chk" row shows a checkbox that is ticked only when the stored text is
                         // exactly "True".
-                        dgchkParts.Value = (dgvParsTable[j, i].Value.ToString() == "True") ? true : false;
+                        dgchkParts.Value = (dgvParsTable[j, i].Value.ToString() == "True");
                         dgvParsTable[j, i] = dgchkParts;
                         dgchkCount++;
                     }
@@ -1181,7 +1181,6 @@ namespace SMS_Utility
             tsmResetGT530.Text = "Reboot " + clsPartsInfo.DeviceTypeStr;
             tspDownload.ToolTipText = "Write Parameters to " + clsPartsInfo.DeviceTypeStr;
             tspUpload.ToolTipText = "Read Parameters from " + clsPartsInfo.DeviceTypeStr;
-            tsmResetGT530.Text = "Reboot " + clsPartsInfo.DeviceTypeStr;
         }
 
         private void networkStateToolStripMenuItem_Click(object sender, EventArgs e)
