@@ -22,9 +22,9 @@ namespace SMS_Utility
 
         private void frmCSQStrength_Load(object sender, EventArgs e)
         {
-            byte IndexTemp = 0;
+            byte bMAddr = 0;
             // The device is probed once before polling starts, as frmNetworkState does.
-            if (!ModbusCmd.Mdev_FindMAddr(out IndexTemp))
+            if (!ModbusCmd.Mdev_FindMAddr(out bMAddr))
             {
                 MessageBox.Show(Properties.Resources.ResourceManager.GetString("strNotConnectToDevice"));
                 this.Close();

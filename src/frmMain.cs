@@ -36,7 +36,7 @@ namespace SMS_Utility
         /// <summary>
         /// -1 means no cell of the grid shown now has been entered.
         /// </summary>
-        int dgvTableColumnIndex = -1, dTableRowIndex = -1;
+        int dgvTableColumnIndex = -1, dgvTableRowIndex = -1;
         DataGridViewComboBoxCell dgcobParts = new DataGridViewComboBoxCell();   //放置combobox視窗元件
         List<string> strItem = new List<string>();                 //設定項目
 
@@ -209,9 +209,9 @@ namespace SMS_Utility
             bool bExcute = true;
             // Commits a value still being edited in the grid into ParsInfo before it is converted
             // and sent. The indexes are -1 until a cell of the grid shown now has been entered.
-            if (dgvTableColumnIndex >= 0 && dTableRowIndex >= 0)
+            if (dgvTableColumnIndex >= 0 && dgvTableRowIndex >= 0)
             {
-                EndCellEdit(dgvTableColumnIndex, dTableRowIndex);
+                EndCellEdit(dgvTableColumnIndex, dgvTableRowIndex);
             }
             MdevCmd.ShowDebugMsg("CLOSE");
             System.Threading.Thread.Sleep(200);
@@ -470,7 +470,7 @@ namespace SMS_Utility
             if (this.preSelectNode != null) { preSelectNode.BackColor = Color.White; preSelectNode.ForeColor = Color.Black; }
             dgvParsTable.AllowUserToAddRows = true;
             dgvParsTable.Rows.Clear();
-            dgvTableColumnIndex = dTableRowIndex = -1;
+            dgvTableColumnIndex = dgvTableRowIndex = -1;
             // Only the System node and children of ComInfo fill the grid. Any other node leaves
             // the grid empty and leaves SelectedNode_Type and SelectedNode_Index unchanged.
             if (tvwSysPars.SelectedNode.Level == (int)clsTREEINDEX.SYSTEM && tvwSysPars.SelectedNode.Name == "System") { iShowRow = clsPartsInfo.iSystemLen; SelectedNode_Type = clsPartsInfo.TreeName_SYSTEM; SelectedNode_Index = 0;}
@@ -552,9 +552,9 @@ namespace SMS_Utility
         }
 
         //phonebook group name
-        private string getDeafaultGroupName()
+        private string getDefaultGroupName()
         {
-            int iLopTimes;
+            int iLoopTimes;
             int i = 0;
             string strGroupName = "group";
             int iTreeNodeCount = 0;
@@ -565,9 +565,9 @@ namespace SMS_Utility
             // Returns the first name "group0" to "group31" not used by any sibling. For example,
             // with group0 and group1 present it gives "group2". If all 32 are taken, it returns
             // "group31".
-            for (iLopTimes = 0; iLopTimes < 32; iLopTimes++)
+            for (iLoopTimes = 0; iLoopTimes < 32; iLoopTimes++)
             {
-                strGroupName = "group" + iLopTimes;
+                strGroupName = "group" + iLoopTimes;
                 for (i = 0; i < iTreeNodeCount; i++)
                 {
                     TreeNode node;
@@ -632,7 +632,7 @@ namespace SMS_Utility
         private void dgvParsTable_CellEnter(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
         {
             dgvTableColumnIndex = e.ColumnIndex;
-            dTableRowIndex = e.RowIndex;
+            dgvTableRowIndex = e.RowIndex;
             StartCellEdit(e.ColumnIndex, e.RowIndex);
         }
 
@@ -773,7 +773,7 @@ namespace SMS_Utility
                 // "ABCDEFGHIJ" becomes "ABCDEFGH".
                 if (iMinSize > 0 && strValue == "")         //SMSAlarm表格中"Group name"為空白自動貼上一個名稱
                 {
-                    strValue = getDeafaultGroupName();
+                    strValue = getDefaultGroupName();
                 }
                 if (strValue.Length > iMaxSize)             //超過上限則剪取字串至最大長度
                 {
@@ -1185,8 +1185,8 @@ namespace SMS_Utility
 
         private void networkStateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            frmNetworkState netwokrStateForm = new frmNetworkState(this);
-            netwokrStateForm.ShowDialog(this);
+            frmNetworkState networkStateForm = new frmNetworkState(this);
+            networkStateForm.ShowDialog(this);
         }
 
         public List<string> GetPortNames()

@@ -38,11 +38,11 @@ namespace SMS_Utility
             this.Text = "Connection state";
             ModbusCmd.ShowDebugMsg("CLOSE");
             bool findMAddrCheck = false;
-            byte IndexTemp = 0;
+            byte bMAddr = 0;
             Application.DoEvents();
             // The device is probed once before polling starts. On failure the form closes and
             // returns, so the worker never starts.
-            findMAddrCheck = ModbusCmd.Mdev_FindMAddr(out IndexTemp);
+            findMAddrCheck = ModbusCmd.Mdev_FindMAddr(out bMAddr);
             if (findMAddrCheck == false)
             {
                 string strNotConnect = rm.GetString("strNotConnectToDevice");

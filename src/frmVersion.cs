@@ -16,8 +16,8 @@ namespace SMS_Utility
 
         private void frmVersion_Load(object sender, EventArgs e)
         {
-            byte IndexTemp = 0;
-            if (!ModbusCmd.Mdev_FindMAddr(out IndexTemp))
+            byte bMAddr = 0;
+            if (!ModbusCmd.Mdev_FindMAddr(out bMAddr))
             {
                 MessageBox.Show(Properties.Resources.ResourceManager.GetString("strNotConnectToDevice"));
                 this.Close();
